@@ -1,0 +1,352 @@
+using Elrorex.Common.DB;
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace SysaTec
+{
+    public class AppMasterCtrl : UserControl
+    {
+        private Button btnCancel;
+        private Button btnUpdate;
+        private Container components;
+        private SysaTecData dataCommon;
+        private DBData dataAppMaster;
+        private GroupBox groupBox1;
+        private CheckBox chkAllowDoubleAction;
+        private CheckBox chkAllowUnregisteredFelica;
+        private GroupBox groupBox2;
+        private ComboBox cmbCloseDay;
+        private Label label2;
+        private ComboBox cmbCloseMonth;
+        private Label label6;
+        private CheckBox chkUseGaishutsu;
+        private MasterMaintenanceForm frmParent;
+
+        public AppMasterCtrl(MasterMaintenanceForm parentForm)
+        {
+            this.InitializeComponent();
+            this.dataCommon = SysaTecData.GetInstance();
+            this.frmParent = parentForm;
+
+            this.dataAppMaster = new DBData(this.dataCommon.dsTimeRecorder.Tables["T設定マスタ"].Rows[0]);
+
+            this.cmbCloseMonth.Items.Add("当月");
+            this.cmbCloseMonth.Items.Add("翌月");
+            this.cmbCloseDay.Items.Add("5");
+            this.cmbCloseDay.Items.Add("10");
+            this.cmbCloseDay.Items.Add("15");
+            this.cmbCloseDay.Items.Add("20");
+            this.cmbCloseDay.Items.Add("25");
+            this.cmbCloseDay.Items.Add("末");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent()
+        {
+            this.btnCancel = new Button();
+            this.btnUpdate = new Button();
+            this.groupBox1 = new GroupBox();
+            this.chkAllowDoubleAction = new CheckBox();
+            this.chkAllowUnregisteredFelica = new CheckBox();
+            this.groupBox2 = new GroupBox();
+            this.cmbCloseDay = new ComboBox();
+            this.label2 = new Label();
+            this.cmbCloseMonth = new ComboBox();
+            this.label6 = new Label();
+            this.chkUseGaishutsu = new CheckBox();
+            this.groupBox1.SuspendLayout();
+            this.groupBox2.SuspendLayout();
+            base.SuspendLayout();
+            this.btnCancel.Location = new Point(0x138, 240);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new Size(0x4b, 0x17);
+            this.btnCancel.TabIndex = 10;
+            this.btnCancel.Text = "中止";
+            this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
+            this.btnUpdate.Location = new Point(0xe8, 240);
+            this.btnUpdate.Name = "btnUpdate";
+            this.btnUpdate.Size = new Size(0x4b, 0x17);
+            this.btnUpdate.TabIndex = 9;
+            this.btnUpdate.Text = "登録";
+            this.btnUpdate.Click += new EventHandler(this.btnUpdate_Click);
+            this.groupBox1.Controls.Add(this.chkUseGaishutsu);
+            this.groupBox1.Controls.Add(this.chkAllowDoubleAction);
+            this.groupBox1.Controls.Add(this.chkAllowUnregisteredFelica);
+            this.groupBox1.Location = new Point(13, 0x10);
+            this.groupBox1.Name = "groupBox1";
+            this.groupBox1.Size = new Size(0x176, 0x59);
+            this.groupBox1.TabIndex = 13;
+            this.groupBox1.TabStop = false;
+            this.groupBox1.Text = "打刻";
+            this.chkAllowDoubleAction.AutoSize = true;
+            this.chkAllowDoubleAction.Location = new Point(0x12, 40);
+            this.chkAllowDoubleAction.Name = "chkAllowDoubleAction";
+            this.chkAllowDoubleAction.Size = new Size(0xcb, 0x10);
+            this.chkAllowDoubleAction.TabIndex = 13;
+            this.chkAllowDoubleAction.Text = "同一日付範囲での再入力を認めない";
+            this.chkAllowDoubleAction.UseVisualStyleBackColor = true;
+            this.chkAllowDoubleAction.CheckedChanged += new EventHandler(this.chkAllowDoubleAction_CheckedChanged);
+            this.chkAllowUnregisteredFelica.AutoSize = true;
+            this.chkAllowUnregisteredFelica.Location = new Point(0x12, 0x12);
+            this.chkAllowUnregisteredFelica.Name = "chkAllowUnregisteredFelica";
+            this.chkAllowUnregisteredFelica.Size = new Size(0xea, 0x10);
+            this.chkAllowUnregisteredFelica.TabIndex = 12;
+            this.chkAllowUnregisteredFelica.Text = "登録されていないFeliCaでの打刻を認めない";
+            this.chkAllowUnregisteredFelica.UseVisualStyleBackColor = true;
+            this.chkAllowUnregisteredFelica.CheckedChanged += new EventHandler(this.chkAllowUnregisteredFelica_CheckedChanged);
+            this.groupBox2.Controls.Add(this.cmbCloseDay);
+            this.groupBox2.Controls.Add(this.label2);
+            this.groupBox2.Controls.Add(this.cmbCloseMonth);
+            this.groupBox2.Controls.Add(this.label6);
+            this.groupBox2.Location = new Point(13, 0x79);
+            this.groupBox2.Name = "groupBox2";
+            this.groupBox2.Size = new Size(0x176, 0x36);
+            this.groupBox2.TabIndex = 14;
+            this.groupBox2.TabStop = false;
+            this.groupBox2.Text = "出力";
+            this.cmbCloseDay.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbCloseDay.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
+            this.cmbCloseDay.ItemHeight = 13;
+            this.cmbCloseDay.Location = new Point(0xba, 0x12);
+            this.cmbCloseDay.Name = "cmbCloseDay";
+            this.cmbCloseDay.Size = new Size(0x30, 0x15);
+            this.cmbCloseDay.TabIndex = 6;
+            this.label2.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
+            this.label2.Location = new Point(0xea, 0x12);
+            this.label2.Name = "label2";
+            this.label2.Size = new Size(0x18, 20);
+            this.label2.TabIndex = 7;
+            this.label2.Text = "日";
+            this.label2.TextAlign = ContentAlignment.MiddleLeft;
+            this.cmbCloseMonth.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbCloseMonth.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
+            this.cmbCloseMonth.ItemHeight = 13;
+            this.cmbCloseMonth.Location = new Point(0x7a, 0x12);
+            this.cmbCloseMonth.Name = "cmbCloseMonth";
+            this.cmbCloseMonth.Size = new Size(0x40, 0x15);
+            this.cmbCloseMonth.TabIndex = 5;
+            this.label6.BackColor = Color.Teal;
+            this.label6.BorderStyle = BorderStyle.Fixed3D;
+            this.label6.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
+            this.label6.ForeColor = Color.White;
+            this.label6.Location = new Point(0x12, 0x12);
+            this.label6.Name = "label6";
+            this.label6.Size = new Size(100, 20);
+            this.label6.TabIndex = 4;
+            this.label6.Text = "締\u3000\u3000日";
+            this.label6.TextAlign = ContentAlignment.MiddleCenter;
+            this.chkUseGaishutsu.AutoSize = true;
+            this.chkUseGaishutsu.Location = new Point(0x12, 0x3e);
+            this.chkUseGaishutsu.Name = "chkUseGaishutsu";
+            this.chkUseGaishutsu.Size = new Size(140, 0x10);
+            this.chkUseGaishutsu.TabIndex = 14;
+            this.chkUseGaishutsu.Text = "外出・再入を使用しない";
+            this.chkUseGaishutsu.UseVisualStyleBackColor = true;
+            base.Controls.Add(this.groupBox2);
+            base.Controls.Add(this.groupBox1);
+            base.Controls.Add(this.btnCancel);
+            base.Controls.Add(this.btnUpdate);
+            base.Name = "AppMasterCtrl";
+            base.Size = new Size(400, 0x10f);
+            base.Load += new EventHandler(this.AppMasterCtrl_Load);
+            this.groupBox1.ResumeLayout(false);
+            this.groupBox1.PerformLayout();
+            this.groupBox2.ResumeLayout(false);
+            base.ResumeLayout(false);
+        }
+
+        private void AppMasterCtrl_Load(object sender, EventArgs e)
+        {
+            this.DisplayData();
+            this.frmParent.AppMasterChanged = false;
+        }
+
+        private void btnUpdate_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show(this, "登録しますか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                if (!this.UpdateCheck())
+                {
+                    return;
+                }
+                this.SetData();
+                DBManager c = new DBManager(this.dataCommon.ConnectionString);
+                DBUpdateQuery query = new DBUpdateQuery("T設定マスタ");
+                query.AddParam("締月");
+                query.AddParam("締日");
+                query.AddParam("未登録使用不可");
+                query.AddParam("二重入力不可");
+                query.AddParam("外出再入使用不可");
+                query.AddFrom("T設定マスタ");
+                query.AddWhere("区分");
+                c.UpdateDataSet(this.dataCommon.dsTimeRecorder, query);
+                this.dataCommon.TimeRecorderForm.SetShiftButtons();
+                this.dataCommon.TimeRecorderForm.SetButtons();
+                this.cmbCloseMonth.Focus();
+                this.frmParent.AppMasterChanged = false;
+            }
+        }
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show(this, "入力を中止しますか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                this.DisplayData();
+                this.cmbCloseMonth.Focus();
+                this.frmParent.AppMasterChanged = false;
+            }
+        }
+        private bool UpdateCheck()
+        {
+            return true;
+        }
+        private void SetData()
+        {
+            if (this.chkAllowUnregisteredFelica.Checked)
+            {
+                this.dataAppMaster.SetInteger("未登録使用不可", 1);
+            }
+            else
+            {
+                this.dataAppMaster.SetInteger("未登録使用不可", 0);
+            }
+            if (this.chkAllowDoubleAction.Checked)
+            {
+                this.dataAppMaster.SetInteger("二重入力不可", 1);
+            }
+            else
+            {
+                this.dataAppMaster.SetInteger("二重入力不可", 0);
+            }
+
+            if (this.chkUseGaishutsu.Checked)
+            {
+                this.dataAppMaster.SetInteger("外出再入使用不可", 1);
+            }
+            else
+            {
+                this.dataAppMaster.SetInteger("外出再入使用不可", 0);
+            }
+            switch (this.cmbCloseMonth.Text)
+            {
+                case "当月":
+                    this.dataAppMaster.SetInteger("締月", 0);
+                    break;
+
+                case "翌月":
+                    this.dataAppMaster.SetInteger("締月", 1);
+                    break;
+            }
+            switch (this.cmbCloseDay.Text)
+            {
+                case "5":
+                    this.dataAppMaster.SetInteger("締日", 5);
+                    return;
+
+                case "10":
+                    this.dataAppMaster.SetInteger("締日", 10);
+                    return;
+
+                case "15":
+                    this.dataAppMaster.SetInteger("締日", 15);
+                    return;
+
+                case "20":
+                    this.dataAppMaster.SetInteger("締日", 20);
+                    return;
+
+                case "25":
+                    this.dataAppMaster.SetInteger("締日", 0x19);
+                    return;
+
+                case "末":
+                    this.dataAppMaster.SetInteger("締日", 0x63);
+                    return;
+            }
+        }
+        private void DisplayData()
+        {
+            if (this.dataAppMaster.GetInteger("未登録使用不可") == 1)
+            {
+                this.chkAllowUnregisteredFelica.Checked = true;
+            }
+            else
+            {
+                this.chkAllowUnregisteredFelica.Checked = false;
+            }
+            if (this.dataAppMaster.GetInteger("二重入力不可") == 1)
+            {
+                this.chkAllowDoubleAction.Checked = true;
+            }
+            else
+            {
+                this.chkAllowDoubleAction.Checked = false;
+            }
+            if (this.dataAppMaster.GetInteger("外出再入使用不可") == 1)
+            {
+                this.chkUseGaishutsu.Checked = true;
+            }
+            else
+            {
+                this.chkUseGaishutsu.Checked = false;
+            }
+
+            int num = this.dataAppMaster.GetInteger("締月");
+            if (num != 0)
+            {
+                if (num == 1)
+                {
+                    this.cmbCloseMonth.Text = "翌月";
+                }
+            }
+            else
+            {
+                this.cmbCloseMonth.Text = "当月";
+            }
+            int num2 = this.dataAppMaster.GetInteger("締日");
+            if (num2 == 0x63)
+            {
+                this.cmbCloseDay.Text = "末";
+            }
+            else
+            {
+                this.cmbCloseDay.Text = Convert.ToString(num2);
+            }
+        }
+        private void cmbCloseMonth_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.frmParent.AppMasterChanged = true;
+        }
+
+        private void cmbCloseDay_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.frmParent.AppMasterChanged = true;
+        }
+
+        private void chkAllowUnregisteredFelica_CheckedChanged(object sender, EventArgs e)
+        {
+            this.frmParent.AppMasterChanged = true;
+            if (this.chkAllowDoubleAction.Checked)
+            {
+                this.chkAllowUnregisteredFelica.Checked = true;
+            }
+        }
+
+        private void chkAllowDoubleAction_CheckedChanged(object sender, EventArgs e)
+        {
+            this.frmParent.AppMasterChanged = true;
+            if (this.chkAllowDoubleAction.Checked)
+            {
+                this.chkAllowUnregisteredFelica.Checked = true;
+            }
+        }
+    }
+}
