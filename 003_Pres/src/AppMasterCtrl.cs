@@ -120,6 +120,7 @@ namespace SysaTec
             this.cmbCloseDay.Name = "cmbCloseDay";
             this.cmbCloseDay.Size = new Size(0x30, 0x15);
             this.cmbCloseDay.TabIndex = 6;
+            this.cmbCloseDay.SelectedIndexChanged += new EventHandler(this.cmbCloseDay_SelectedIndexChanged);
             this.label2.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
             this.label2.Location = new Point(0xea, 0x12);
             this.label2.Name = "label2";
@@ -134,6 +135,7 @@ namespace SysaTec
             this.cmbCloseMonth.Name = "cmbCloseMonth";
             this.cmbCloseMonth.Size = new Size(0x40, 0x15);
             this.cmbCloseMonth.TabIndex = 5;
+            this.cmbCloseMonth.SelectedIndexChanged += new EventHandler(this.cmbCloseMonth_SelectedIndexChanged);
             this.label6.BackColor = Color.Teal;
             this.label6.BorderStyle = BorderStyle.Fixed3D;
             this.label6.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);

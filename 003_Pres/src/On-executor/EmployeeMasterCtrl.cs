@@ -357,7 +357,7 @@ namespace SysaTec {
             if( m.Msg == dataCommon.wmCardFind ) {
                 // 1枚のみかどうか
                 int iCardNum = 0;
-                if( Access.GetNumberOfCards( out iCardNum ) ) {
+                if( Access.GetNumberOfCards( ref iCardNum ) ) {
                     if( iCardNum != 1 ) {
                         JsSound.PlaySound( dataCommon.strSoundFile2, 0, 1 );
                         MessageBox.Show( this, "カードは1枚だけリーダに読み取らせて下さい。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );

@@ -577,7 +577,7 @@ namespace SysaTec
 
                 Elrorex.Common.DB.DBSelectQuery query = new Elrorex.Common.DB.DBSelectQuery("グループマスタ");
                 query.AddFrom("(SELECT EEM.グループコード, グループ名称 FROM ((SELECT * FROM T社員マスタ WHERE 在職区分 <> '3') EEM LEFT JOIN Tグループマスタ WM ON EEM.グループコード = WM.グループコード) GROUP BY EEM.グループコード, グループ名称)");
-                query.AddOrder("EEM.グループコード");
+                query.AddOrder("グループコード");
                 dbManager.GetDataSet(ds, query);
                 dataGroupView = ds.Tables["グループマスタ"].DefaultView;
 

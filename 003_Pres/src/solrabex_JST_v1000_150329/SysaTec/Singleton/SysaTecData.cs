@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Elrorex.Common.DB;
-using Elrorex.ExController.ExApp;
 
 namespace SysaTec
 {
