@@ -73,6 +73,7 @@ namespace SysaTec
 			// 
 			// btnMasterMaintenance
 			// 
+			this.btnMasterMaintenance.BackColor = System.Drawing.SystemColors.Control;
 			this.btnMasterMaintenance.Font = new System.Drawing.Font("MS UI Gothic", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
 			this.btnMasterMaintenance.Location = new System.Drawing.Point(24, 24);
 			this.btnMasterMaintenance.Name = "btnMasterMaintenance";
@@ -83,6 +84,7 @@ namespace SysaTec
 			// 
 			// btnOutput
 			// 
+			this.btnOutput.BackColor = System.Drawing.SystemColors.Control;
 			this.btnOutput.Font = new System.Drawing.Font("MS UI Gothic", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
 			this.btnOutput.Location = new System.Drawing.Point(24, 80);
 			this.btnOutput.Name = "btnOutput";
@@ -93,6 +95,7 @@ namespace SysaTec
 			// 
 			// btnReturn
 			// 
+			this.btnReturn.BackColor = System.Drawing.SystemColors.Control;
 			this.btnReturn.Font = new System.Drawing.Font("MS UI Gothic", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
 			this.btnReturn.Location = new System.Drawing.Point(24, 136);
 			this.btnReturn.Name = "btnReturn";
@@ -103,6 +106,7 @@ namespace SysaTec
 			// 
 			// btnExit
 			// 
+			this.btnExit.BackColor = System.Drawing.SystemColors.Control;
 			this.btnExit.Font = new System.Drawing.Font("MS UI Gothic", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
 			this.btnExit.Location = new System.Drawing.Point(24, 192);
 			this.btnExit.Name = "btnExit";
