@@ -210,23 +210,11 @@ namespace SysaTec {
                 }
                 SetData();
 
-                DBManager dbm = new DBManager( dataCommon.ConnectionString );
                 DBUpdateQuery query = new DBUpdateQuery( "Tグループマスタ" );
                 // データベーステーブルの列名を指定します。パラメータ名は自動的に決定されます。
                 query.AddParam( "グループコード" );
                 query.AddParam( "グループ名称" );
-                query.AddFrom( "Tグループマスタ" );
-                query.AddWhere( "グループコード" );
-                // データベースを更新します。
-                dbm.UpdateDataSet( dataCommon.dsTimeRecorder, query );
-
-                // 社員マスタのグループ一覧を更新します。
-                frmParent.employeeMasterCtrl.UpdateGroupCombo();
-
-                dataGroup = null;
-                SetDisplayMode( DisplayMode.None );
-                txtGroupCode.Focus();
-                frmParent.GroupMasterChanged = false;
+                UpdateTable( query );
             }
         }
 
@@ -237,31 +225,33 @@ namespace SysaTec {
                 }
                 dataGroup.Delete();
 
-                DBManager dbm = new DBManager( dataCommon.ConnectionString );
-                DBUpdateQuery query = new DBUpdateQuery( "Tグループマスタ" );
-                // データベーステーブルの列名を指定します。パラメータ名は自動的に決定されます。
-                query.AddFrom( "Tグループマスタ" );
-                query.AddWhere( "グループコード" );
-                // データベースを更新します。
-                dbm.UpdateDataSet( dataCommon.dsTimeRecorder, query );
-
-                // 社員マスタのグループ一覧を更新します。
-                frmParent.employeeMasterCtrl.UpdateGroupCombo();
-
-                dataGroup = null;
-                SetDisplayMode( DisplayMode.None );
-                txtGroupCode.Focus();
-                frmParent.GroupMasterChanged = false;
+                UpdateTable( new DBUpdateQuery( "Tグループマスタ" ) );
             }
         }
 
         private void btnCancel_Click(object sender, System.EventArgs e) {
             if( MessageBox.Show( this, "入力を中止しますか？", "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question ) == DialogResult.Yes ) {
-                dataGroup = null;
-                SetDisplayMode( DisplayMode.None );
-                txtGroupCode.Focus();
-                frmParent.GroupMasterChanged = false;
+                EndInput();
             }
+        }
+
+        // データベースを更新し、社員マスタのグループ一覧を更新して入力を終える
+        private void UpdateTable( DBUpdateQuery query ) {
+            DBManager dbm = new DBManager( dataCommon.ConnectionString );
+            query.AddFrom( "Tグループマスタ" );
+            query.AddWhere( "グループコード" );
+            // データベースを更新します。
+            dbm.UpdateDataSet( dataCommon.dsTimeRecorder, query );
+
+            frmParent.employeeMasterCtrl.UpdateGroupCombo();
+            EndInput();
+        }
+
+        private void EndInput() {
+            dataGroup = null;
+            SetDisplayMode( DisplayMode.None );
+            txtGroupCode.Focus();
+            frmParent.GroupMasterChanged = false;
         }
 
         private void txtGroupCode_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e) {

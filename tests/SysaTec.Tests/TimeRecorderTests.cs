@@ -30,6 +30,18 @@ namespace SysaTec.Tests
 		}
 
 		[Fact]
+		public void MissingDatabaseIsAMessageNotACrash()
+		{
+			Ui.Run(() =>
+			{
+				SysaTecData.GetInstance().dsTimeRecorder.Tables.Clear();
+				Ui.Answer(DialogResult.OK);
+				Assert.Null(Program.CreateTimeRecorderForm("/nonexistent/勤怠.mdb"));
+				Assert.Equal(new[] { "データベース（/nonexistent/勤怠.mdb）を読み込めませんでした。" }, Ui.Messages);
+			});
+		}
+
+		[Fact]
 		public void ActionAndShiftButtonsSetTheBigButton()
 		{
 			Ui.Run(() =>
