@@ -307,7 +307,13 @@ namespace SysaTec.Tests
 			Ui.Run(() =>
 			{
 				TimeRecorderForm form = TestApp.Start(TestDb.Create());
-				MasterMaintenanceForm master = OpenMaster(form, 1);
+				MasterMaintenanceForm master = OpenMaster(form, 0);
+				// 開いただけのタブは変更ありにならない
+				for (int tab = 4; tab >= 1; tab--)
+				{
+					Ui.Field<TabControl>(master, "tabControl").SelectedIndex = tab;
+					Application.DoEvents();
+				}
 				Ui.Click(master.groupMasterCtrl, "btnNew");
 				Type(master.groupMasterCtrl, "txtGroupName", "製造");
 				Ui.Answer(DialogResult.No);

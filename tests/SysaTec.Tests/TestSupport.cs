@@ -31,6 +31,7 @@ namespace SysaTec.Tests
 				handlers = new Queue<Action<Form>>();
 				handled = new HashSet<Form>();
 				Messages = new List<string>();
+				TestDb.Folders = new List<string>();
 				unexpected = null;
 				try
 				{
@@ -48,6 +49,7 @@ namespace SysaTec.Tests
 					TestApp.Close();
 					GC.Collect();
 					GC.WaitForPendingFinalizers();
+					foreach (string folder in TestDb.Folders) Directory.Delete(folder, true);
 				}
 			});
 			thread.SetApartmentState(ApartmentState.STA);
@@ -160,10 +162,13 @@ namespace SysaTec.Tests
 	/// <summary>テストごとのデータベース（ビルドが作った 勤怠.mdb の写し）</summary>
 	public static class TestDb
 	{
+		[ThreadStatic] public static List<string> Folders;
+
 		public static string Create()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "SysaTecTest" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
+			Folders.Add(folder);
 			string path = Path.Combine(folder, "勤怠.mdb");
 			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(TestDb).Assembly.Location), "勤怠.mdb"), path);
 			return path;
