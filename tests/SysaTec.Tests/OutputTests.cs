@@ -23,6 +23,44 @@ namespace SysaTec.Tests
 		}
 
 		[Fact]
+		public void PunchAfterTheDayChangeOfAPreviousDayShiftCountsForTheNextDay()
+		{
+			Ui.Run(() =>
+			{
+				string db = TestDb.Create();
+				TestDb.AddEmployee(db);
+				TestDb.Exec(db, "UPDATE Tシフトマスタ SET 当日開始日 = -1, 当日開始時刻 = '2000-12-31 18:00:00';" +
+					"INSERT INTO T出退勤時刻 (社員番号, 打刻種別コード, シフトコード, 時刻) VALUES " +
+					"('001', '1', '1', '2026-11-02 21:00:00'), ('001', '2', '1', '2026-11-03 06:00:00'), ('001', '1', '1', '2026-11-03 17:00:00')");
+				TestApp.Start(db);
+				DailyTimeRecordData data = new DailyTimeRecordData();
+				Assert.True(data.GetData(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30)));
+				OutputDailyTimeRecord day = (OutputDailyTimeRecord)data.aryOutputDailyTimeRecord[2];
+				Assert.Equal(new DateTime(2026, 11, 3), day.dtDate);
+				Assert.Equal(new DateTime(2026, 11, 2, 21, 0, 0), day.dtRecordingAction1);
+				Assert.Equal(new DateTime(2026, 11, 3, 6, 0, 0), day.dtRecordingAction2);
+				Assert.Equal("[出]11/3 17:00", day.strNotes.ToString().Trim());
+			});
+		}
+
+		[Fact]
+		public void LongLineIsCutToTheRecordSize()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+			OutputDailyTimeRecord record = new OutputDailyTimeRecord("001", new DateTime(2026, 11, 2));
+			record.strNotes.Append(new string('備', 200));
+			DailyTimeRecordTextOutput output = new DailyTimeRecordTextOutput(file);
+			Assert.Equal(Elrorex.Common.FileIO.FileOutput.FileOutputStatus.Success, output.Create());
+			Assert.True(output.Write(record, false));
+			output.Close();
+			byte[] line = File.ReadAllBytes(file);
+			File.Delete(file);
+			Assert.Equal(258, line.Length);
+			Assert.StartsWith(",,,,,2026/11/02,,,,,,備備", Encoding.GetEncoding("shift-jis").GetString(line));
+			Assert.Equal(new byte[] { 13, 10 }, new[] { line[256], line[257] });
+		}
+
+		[Fact]
 		public void MonthlyOutputWritesDailyAndErrorRecords()
 		{
 			Ui.Run(() =>

@@ -21,6 +21,7 @@ namespace SysaTec.Tests
 		[ThreadStatic] private static System.Windows.Forms.Timer timer;
 		[ThreadStatic] public static List<string> Messages;
 		[ThreadStatic] private static string unexpected;
+		[ThreadStatic] private static Exception failure;
 
 		/// <summary>テスト本体を専用の UI スレッドで実行する</summary>
 		public static void Run(Action body)
@@ -33,9 +34,11 @@ namespace SysaTec.Tests
 				Messages = new List<string>();
 				TestDb.Folders = new List<string>();
 				unexpected = null;
+				failure = null;
 				try
 				{
 					body();
+					if (failure != null) throw failure;
 					if (unexpected != null) throw new Exception("予期しない画面: " + unexpected);
 					Assert.True(handlers.Count == 0, "開かれなかった画面への応答が残っています");
 				}
@@ -89,7 +92,11 @@ namespace SysaTec.Tests
 						{
 							// Tick を抜けてから操作する（操作中に開く画面にもタイマーが働くように）
 							Action<Form> next = handlers.Dequeue();
-							f.BeginInvoke((MethodInvoker)(() => next(f)));
+							f.BeginInvoke((MethodInvoker)(() =>
+							{
+								try { next(f); }
+								catch (Exception e) { failure = failure ?? e; f.DialogResult = DialogResult.Cancel; }
+							}));
 						}
 						return;
 					}

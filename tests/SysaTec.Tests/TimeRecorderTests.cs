@@ -87,6 +87,40 @@ namespace SysaTec.Tests
 		}
 
 		[Fact]
+		public void NameSelectionPagesGroupsAndEmployees()
+		{
+			Ui.Run(() =>
+			{
+				string db = TestDb.Create();
+				TestDb.AddEmployee(db);
+				for (int i = 2; i <= 7; i++)
+				{
+					TestDb.Exec(db, string.Format("INSERT INTO Tグループマスタ VALUES ('0{0}', 'グループ{0}')", i));
+				}
+				for (int i = 2; i <= 25; i++)
+				{
+					TestDb.Exec(db, string.Format("INSERT INTO T社員マスタ VALUES ('{0:000}', '社員{0:00}', 'シャイン{0:00}', NULL, '{1}', '1')", i, i <= 7 ? "0" + i : "01"));
+				}
+				TimeRecorderForm form = TestApp.Start(db);
+				Ui.OnModal(f =>
+				{
+					Assert.False(Ui.Field<Button>(f, "btnGroupPrev").Enabled);
+					Ui.Click(f, "btnGroupNext");
+					Assert.Equal("2", Ui.Text(f, "lblGroupPageNo"));
+					Assert.Equal("グループ7", Ui.Text(f, "btnGroup1"));
+					Assert.False(Ui.Field<Button>(f, "btnGroup2").Visible);
+					Ui.Click(f, "btnGroupPrev");
+					Ui.Click(f, "btnGroup1");
+					Ui.Click(f, "btnEmployeeNext");
+					Assert.Equal("山田 太郎", Ui.Text(f, "btnEmployee1"));
+					Ui.Click(f, "btnEmployee1");
+				});
+				Ui.Click(form, "btnRecordingAction");
+				Assert.Equal("山田 太郎 さん、おはようございます。", Ui.Text(form, "lblMessage"));
+			});
+		}
+
+		[Fact]
 		public void CancelOfNameSelectionStoresNothing()
 		{
 			Ui.Run(() =>
