@@ -373,6 +373,7 @@ namespace SysaTec
 				if (iData.GetInteger("当日開始日") < intMinBeginDay)
 				{
 					intMinBeginDay = iData.GetInteger("当日開始日");
+					dtMinBeginTime = DateTime.MaxValue;
 				}
 				//dtMinBeginTime = intMinBeginDay当日開始日のTシフトマスタの当日開始時刻が最小のもの
 				if (iData.GetInteger("当日開始日") == intMinBeginDay && iData.GetDateTime("当日開始時刻") < dtMinBeginTime)
@@ -384,6 +385,7 @@ namespace SysaTec
 				if (iData.GetInteger("当日開始日") > intMaxBeginDay)
 				{
 					intMaxBeginDay = iData.GetInteger("当日開始日");
+					dtMaxBeginTime = DateTime.MinValue;
 				}
 				//dtMaxBeginTime = intMaxBeginDay当日開始日のTシフトマスタの当日開始時刻が最大のもの
 				if (iData.GetInteger("当日開始日") == intMaxBeginDay && iData.GetDateTime("当日開始時刻") > dtMaxBeginTime)
