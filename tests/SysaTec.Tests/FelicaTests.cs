@@ -38,6 +38,22 @@ namespace SysaTec.Tests
 		}
 
 		[Fact]
+		public void CardOfARetiredEmployeePunchesForItsNewHolder()
+		{
+			Ui.Run(() =>
+			{
+				string db = TestDb.Create();
+				TestDb.AddEmployee(db);
+				TestDb.Exec(db, "UPDATE T社員マスタ SET 在職区分 = '3';" +
+					"INSERT INTO T社員マスタ VALUES ('005', '佐藤 花子', 'サトウ ハナコ', '0123456789abcdef', '01', '1');");
+				string cards = Path.ChangeExtension(db, "txt");
+				TimeRecorderForm form = TestApp.Start(db, cards);
+				Assert.Equal("佐藤 花子 さん、おはようございます。", Touch(form, cards, "0123456789abcdef"));
+				Assert.Equal("005", TestDb.Query(db, "SELECT * FROM T出退勤時刻").Rows[0]["社員番号"]);
+			});
+		}
+
+		[Fact]
 		public void UnregisteredCardIsStoredWithItsIdOrRefused()
 		{
 			Ui.Run(() =>

@@ -387,6 +387,8 @@ namespace SysaTec
 				// データベースデータクラスの宣言
 				DBData dbrEmployee =
 					new DBData(drEmployee);
+				// 無効な社員は調べない
+				if (dbrEmployee.GetString("在職区分") == "3") continue;
 				// 処理対象の行が、指定のFelica IDで
 				// 行にあるFelica IDと一致するとき
 				// （Felica IDが同じなら同一行なので、
