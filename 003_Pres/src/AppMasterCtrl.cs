@@ -153,6 +153,7 @@ namespace SysaTec
             this.chkUseGaishutsu.TabIndex = 14;
             this.chkUseGaishutsu.Text = "外出・再入を使用しない";
             this.chkUseGaishutsu.UseVisualStyleBackColor = true;
+            this.chkUseGaishutsu.CheckedChanged += new EventHandler(this.chkUseGaishutsu_CheckedChanged);
             base.Controls.Add(this.groupBox2);
             base.Controls.Add(this.groupBox1);
             base.Controls.Add(this.btnCancel);
@@ -329,6 +330,11 @@ namespace SysaTec
         }
 
         private void cmbCloseDay_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.frmParent.AppMasterChanged = true;
+        }
+
+        private void chkUseGaishutsu_CheckedChanged(object sender, EventArgs e)
         {
             this.frmParent.AppMasterChanged = true;
         }
