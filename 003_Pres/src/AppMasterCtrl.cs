@@ -115,7 +115,6 @@ namespace SysaTec
             this.groupBox2.Text = "出力";
             this.cmbCloseDay.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cmbCloseDay.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
-            this.cmbCloseDay.ItemHeight = 13;
             this.cmbCloseDay.Location = new Point(0xba, 0x12);
             this.cmbCloseDay.Name = "cmbCloseDay";
             this.cmbCloseDay.Size = new Size(0x30, 0x15);
@@ -130,7 +129,6 @@ namespace SysaTec
             this.label2.TextAlign = ContentAlignment.MiddleLeft;
             this.cmbCloseMonth.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cmbCloseMonth.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
-            this.cmbCloseMonth.ItemHeight = 13;
             this.cmbCloseMonth.Location = new Point(0x7a, 0x12);
             this.cmbCloseMonth.Name = "cmbCloseMonth";
             this.cmbCloseMonth.Size = new Size(0x40, 0x15);

@@ -191,7 +191,6 @@ namespace SysaTec
       		// 
       		this.cmbBeginDay1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbBeginDay1.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbBeginDay1.ItemHeight = 13;
       		this.cmbBeginDay1.Location = new System.Drawing.Point(260, 67);
       		this.cmbBeginDay1.Name = "cmbBeginDay1";
       		this.cmbBeginDay1.Size = new System.Drawing.Size(64, 21);
@@ -260,7 +259,6 @@ namespace SysaTec
       		// 
       		this.cmbBeginDay2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbBeginDay2.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbBeginDay2.ItemHeight = 13;
       		this.cmbBeginDay2.Location = new System.Drawing.Point(260, 94);
       		this.cmbBeginDay2.Name = "cmbBeginDay2";
       		this.cmbBeginDay2.Size = new System.Drawing.Size(64, 21);
@@ -290,7 +288,6 @@ namespace SysaTec
       		// 
       		this.cmbBeginDay3.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbBeginDay3.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbBeginDay3.ItemHeight = 13;
       		this.cmbBeginDay3.Location = new System.Drawing.Point(260, 121);
       		this.cmbBeginDay3.Name = "cmbBeginDay3";
       		this.cmbBeginDay3.Size = new System.Drawing.Size(64, 21);
@@ -320,7 +317,6 @@ namespace SysaTec
       		// 
       		this.cmbBeginDay4.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbBeginDay4.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbBeginDay4.ItemHeight = 13;
       		this.cmbBeginDay4.Location = new System.Drawing.Point(260, 148);
       		this.cmbBeginDay4.Name = "cmbBeginDay4";
       		this.cmbBeginDay4.Size = new System.Drawing.Size(64, 21);
@@ -350,7 +346,6 @@ namespace SysaTec
       		// 
       		this.cmbBeginDay5.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbBeginDay5.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbBeginDay5.ItemHeight = 13;
       		this.cmbBeginDay5.Location = new System.Drawing.Point(260, 175);
       		this.cmbBeginDay5.Name = "cmbBeginDay5";
       		this.cmbBeginDay5.Size = new System.Drawing.Size(64, 21);
@@ -638,7 +633,6 @@ namespace SysaTec
       		// 
       		this.cmbShiftNum.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       		this.cmbShiftNum.Font = new System.Drawing.Font("MS UI Gothic", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-      		this.cmbShiftNum.ItemHeight = 13;
       		this.cmbShiftNum.Location = new System.Drawing.Point(120, 16);
       		this.cmbShiftNum.Name = "cmbShiftNum";
       		this.cmbShiftNum.Size = new System.Drawing.Size(59, 21);
