@@ -49,8 +49,7 @@ namespace SysaTec.Tests
 			Ui.Run(() =>
 			{
 				string db = TestDb.Create();
-				TestDb.Exec(db, "UPDATE T設定マスタ SET 締日 = 25;" +
-					"INSERT INTO Tシフトマスタ VALUES ('2', '夜勤', '2000-12-31 21:00:00', '2000-12-31 06:00:00', -1, '2000-12-31 20:00:00');" +
+				TestDb.Exec(db, "INSERT INTO Tシフトマスタ VALUES ('2', '夜勤', '2000-12-31 21:00:00', '2000-12-31 06:00:00', -1, '2000-12-31 20:00:00');" +
 					"INSERT INTO T出退勤時刻 (FelicaID, 社員番号, 打刻種別コード, シフトコード, 時刻) VALUES " +
 					"('ffff000000000001', NULL, '1', '1', '2026-10-25 12:00:00'), ('ffff000000000002', NULL, '1', '2', '2026-10-25 21:00:00')");
 				TestApp.Start(db);
