@@ -119,6 +119,9 @@ namespace Felica
 				numberOfCards = nuberOfCards;
 				UInt64 cardIDm = (UInt64)Marshal.PtrToStructure(structureCardInformation.pCardIDm, typeof(UInt64));
 				UInt64 cardPMm = (UInt64)Marshal.PtrToStructure(structureCardInformation.pCardPMm, typeof(UInt64));
+				Marshal.FreeCoTaskMem(ptrSystemCode);
+				Marshal.FreeCoTaskMem(ptrCardIDm);
+				Marshal.FreeCoTaskMem(ptrCardPMm);
 				cardInformation = new CardInformation();
 				for (int i = 0; i < 8; i++)
 				{
@@ -129,6 +132,9 @@ namespace Felica
 				}
 				return true;
 			}
+			Marshal.FreeCoTaskMem(ptrSystemCode);
+			Marshal.FreeCoTaskMem(ptrCardIDm);
+			Marshal.FreeCoTaskMem(ptrCardPMm);
 			cardInformation = null;
 			return false;
 		}
@@ -174,8 +180,10 @@ namespace Felica
 			if (get_number_of_cards(ptrNumberOfCards) == true)
 			{
 				numberOfCards = Convert.ToInt32(Marshal.PtrToStructure(ptrNumberOfCards, typeof(byte)));
+				Marshal.FreeCoTaskMem(ptrNumberOfCards);
 				return true;
 			}
+			Marshal.FreeCoTaskMem(ptrNumberOfCards);
 			return false;
 		}
 
@@ -188,6 +196,8 @@ namespace Felica
 			{
 				UInt64 cardIDm = (UInt64)Marshal.PtrToStructure(structureCardInformation.pCardIDm, typeof(UInt64));
 				UInt64 cardPMm = (UInt64)Marshal.PtrToStructure(structureCardInformation.pCardPMm, typeof(UInt64));
+				Marshal.FreeCoTaskMem(structureCardInformation.pCardIDm);
+				Marshal.FreeCoTaskMem(structureCardInformation.pCardPMm);
 				cardInformation = new CardInformation();
 				for (int i = 0; i < 8; i++)
 				{
@@ -198,6 +208,8 @@ namespace Felica
 				}
 				return true;
 			}
+			Marshal.FreeCoTaskMem(structureCardInformation.pCardIDm);
+			Marshal.FreeCoTaskMem(structureCardInformation.pCardPMm);
 			cardInformation = null;
 			return false;
 		}
