@@ -79,7 +79,10 @@ namespace SysaTec.Tests
 				timer.Interval = 20;
 				timer.Tick += delegate
 				{
-					foreach (Form f in OpenForms())
+					// 後から開いた画面（ダイアログの上のメッセージボックス）から先に応答する
+					List<Form> forms = OpenForms();
+					forms.Reverse();
+					foreach (Form f in forms)
 					{
 						if (!f.Modal || !f.Visible || handled.Contains(f)) continue;
 						handled.Add(f);

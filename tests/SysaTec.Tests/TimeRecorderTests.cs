@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -132,6 +133,12 @@ namespace SysaTec.Tests
 				Ui.Click(form, "btnRecordingAction");
 				Assert.Equal("", Ui.Text(form, "lblMessage"));
 				Assert.Equal(0, TestDb.Query(db, "SELECT * FROM T出退勤時刻").Rows.Count);
+				// データベースを読めなければ、メッセージを出してグループを並べない
+				File.Move(db, db + ".bak");
+				Ui.Answer(DialogResult.OK);
+				Ui.OnModal(f => { Assert.False(Ui.Field<Button>(f, "btnGroup1").Visible); Ui.Click(f, "btnCancel"); });
+				Ui.Click(form, "btnRecordingAction");
+				Assert.Equal(new[] { "社員データを取得できませんでした。" }, Ui.Messages);
 			});
 		}
 
@@ -155,6 +162,10 @@ namespace SysaTec.Tests
 				Ui.Click(form, "btnRecordingAction");
 				Assert.Equal("山田 太郎 さん、おつかれさまでした。", Ui.Text(form, "lblMessage"));
 				Assert.Equal(2, TestDb.Query(db, "SELECT * FROM T出退勤時刻").Rows.Count);
+				// 確かめのときにデータベースを読めなければ、二重打刻ではなくエラー
+				Ui.OnModal(f => { File.Move(db, db + ".bak"); SelectFirstEmployee(f); });
+				Ui.Click(form, "btnRecordingAction");
+				Assert.Equal("予期せぬエラーが発生しました。打刻は記録されません。", Ui.Text(form, "lblMessage"));
 			});
 		}
 	}

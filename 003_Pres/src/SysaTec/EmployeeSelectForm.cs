@@ -593,7 +593,8 @@ namespace SysaTec
             }
             catch (Exception)
             {
-
+                MessageBox.Show(this, "社員データを取得できませんでした。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                dataGroupView = new DataView();
             }
         }
 

@@ -1156,7 +1156,8 @@ namespace SysaTec
 			}
 			catch (Exception)
 			{
-				return false;
+				// 二重打刻とせず、呼び出し元で予期せぬエラーとして扱う
+				throw;
 			}
 
 			return true;
