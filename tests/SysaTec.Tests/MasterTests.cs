@@ -151,6 +151,14 @@ namespace SysaTec.Tests
 				File.WriteAllText(cards, "00112233445566ff\n");
 				Ui.Pump(() => Ui.Text(form, "lblMessage") != "");
 				Assert.Equal("山田 太郎 さん、おはようございます。", Ui.Text(form, "lblMessage"));
+
+				// 消去して登録すれば、データベースからもカードが外れる
+				ctrl = OpenMaster(form, 0).employeeMasterCtrl;
+				Type(ctrl, "txtEmployeeCode", "001");
+				Ui.Enter(ctrl, "txtEmployeeCode");
+				Ui.Click(ctrl, "btnFelicaDelete");
+				Save(ctrl);
+				Assert.Equal(DBNull.Value, TestDb.Query(db, "SELECT FelicaID FROM T社員マスタ").Rows[0][0]);
 			});
 		}
 

@@ -446,9 +446,11 @@ namespace SysaTec {
                 query.AddParam( "社員番号" );
                 query.AddParam( "氏名" );
                 query.AddParam( "フリガナ" );
-                if( txtFelicaID.Text.Trim() != "" ) {
-                    query.AddParam( "FelicaID" );
+                // FeliCaが消去されていればNULLで更新する
+                if( txtFelicaID.Text.Trim() == "" ) {
+                    dataEmployee.SetNull( "FelicaID" );
                 }
+                query.AddParam( "FelicaID" );
                 query.AddParam( "グループコード" );
                 query.AddParam( "在職区分" );
                 query.AddFrom( "T社員マスタ" );
