@@ -973,7 +973,7 @@ namespace SysaTec
 		}
 
 		// カードで打刻した時のメッセージを表示する
-		private void DisplayMessage(string strName, int RecordingAction)
+		private void DisplayMessage(string strName, int recordingAction)
 		{
 			StringBuilder message = new StringBuilder();
 
@@ -985,7 +985,7 @@ namespace SysaTec
 			{
 				message.Append(strName);
 				message.Append(" さん");
-				switch (RecordingAction)
+				switch (recordingAction)
 				{
 					case 0:
 						message.Append("、おはようございます。");
@@ -1088,13 +1088,12 @@ namespace SysaTec
 		{
 			DataRow				dataRowShift = null;
 			DBData				data;
-			int					daysfromStartDateOfTenno;
-			DateTime			tennoDate;
-			DateTime			dt;
+			int					intBeginDay;
+			DateTime			dtWorkDate;
 			DBManager			db;
 			DBSelectQuery		query;
 			DateTime			dtRecorded;
-			DateTime			dt2;
+			DateTime			dtRecordedWorkDate;
 
 			try
 			{
@@ -1126,10 +1125,10 @@ namespace SysaTec
 					return false;
 				}
 
-				// 当日開始時刻を天皇の日付に変換する
-				daysfromStartDateOfTenno = data.GetInteger("当日開始日");
-				DateTime	dt1 = data.GetDateTime("当日開始時刻");
-				tennoDate = dtTime.AddDays(-daysfromStartDateOfTenno).AddMinutes(-(dt1.Hour * 60 + dt1.Minute));
+				// 当日開始日・当日開始時刻から打刻の勤務日を求める
+				intBeginDay = data.GetInteger("当日開始日");
+				DateTime	dtBeginTime = data.GetDateTime("当日開始時刻");
+				dtWorkDate = dtTime.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
 
 				// データベースにアクセスしてテーブルを再取得
 				db = new DBManager(dataCommon.ConnectionString);
@@ -1145,9 +1144,8 @@ namespace SysaTec
 				{
 					data = new DBData(row);
 					dtRecorded = data.GetDateTime("時刻");
-					dt = dtRecorded.AddDays(-daysfromStartDateOfTenno);
-					dt2 = dt.AddMinutes(-(dt1.Hour * 60 + dt1.Minute));
-					if (dt2.ToString("yyyyMMdd").Equals(tennoDate.ToString("yyyyMMdd")))
+					dtRecordedWorkDate = dtRecorded.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
+					if (dtRecordedWorkDate.ToString("yyyyMMdd").Equals(dtWorkDate.ToString("yyyyMMdd")))
 					{
 						// 二重打刻
 						return false;
