@@ -359,7 +359,7 @@ namespace SysaTec {
                 int iCardNum = 0;
                 if( Access.GetNumberOfCards( ref iCardNum ) ) {
                     if( iCardNum != 1 ) {
-                        JsSound.PlaySound( dataCommon.strSoundFile2, 0, 1 );
+                        JsSound.PlaySound( dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC );
                         MessageBox.Show( this, "カードは1枚だけリーダに読み取らせて下さい。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                         return;
                     }
@@ -368,7 +368,7 @@ namespace SysaTec {
                 // IDのみを読み取る
                 CardInformation cardInfo;
                 if( Access.GetLastCardInformation( 1, out cardInfo ) == false ) {
-                    JsSound.PlaySound( dataCommon.strSoundFile2, 0, 1 );
+                    JsSound.PlaySound( dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC );
                     MessageBox.Show( this, "カード情報を読み取れませんでした。もう一度試して下さい。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                     return;
                 }
@@ -379,7 +379,7 @@ namespace SysaTec {
                 // 読み取りボタンを有効にする
                 btnFelicaRead.Enabled = true;
                 // ビープ音を出す
-                JsSound.PlaySound( dataCommon.strSoundFile1, 0, 1 );
+                JsSound.PlaySound( dataCommon.strSoundFile1, 0, JsSound.SND_ASYNC );
             }
             base.WndProc( ref m );
         }

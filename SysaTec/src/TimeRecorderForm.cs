@@ -346,13 +346,13 @@ namespace SysaTec
 				// カード枚数を取得する
 				if (!Access.GetNumberOfCards(ref nNumberOfCards))
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("エラー：カード枚数を取得できませんでした。");
 					return;
 				}
 				if (nNumberOfCards != 1)
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("エラー：カードは1枚ずつ読み取らせて下さい。");
 					return;
 				}
@@ -361,7 +361,7 @@ namespace SysaTec
 				CardInformation cardInformation;
 				if (!Access.GetLastCardInformation(1, out cardInformation))
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("エラー：カードを読み取れませんでした。もう一度読み取らせて下さい。");
 					return;
 				}
@@ -374,7 +374,7 @@ namespace SysaTec
 					data = new DBData(dataCommon.dsTimeRecorder.Tables["T設定マスタ"].Rows[0]);
 					if (data.GetInteger("未登録使用不可") == 1)
 					{
-						JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+						JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 						DisplayMessage("エラー：登録されていないカードです。");
 						return;
 					}
@@ -387,17 +387,17 @@ namespace SysaTec
 				RegisterTimeRecordStatus status = RegisterTimeRecord(cardInformation.GetIDm(), strEmployeeCode, dtTime);
 				if (status == RegisterTimeRecordStatus.Success)
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile1, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile1, 0, JsSound.SND_ASYNC);
 					DisplayMessage(strName, RecordingAction);
 				}
 				else if (status == RegisterTimeRecordStatus.DoubleActionNotAllowed)
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("既に打刻されています。");
 				}
 				else
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("予期せぬエラーが発生しました。打刻は記録されません。");
 				}
 			}
@@ -488,17 +488,17 @@ namespace SysaTec
 				RegisterTimeRecordStatus status = RegisterTimeRecord(null, form.EmployeeCode, dtTime);
 				if (status == RegisterTimeRecordStatus.Success)
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile1, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile1, 0, JsSound.SND_ASYNC);
 					DisplayMessage(strName, RecordingAction);
 				}
 				else if (status == RegisterTimeRecordStatus.DoubleActionNotAllowed)
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("既に打刻されています。");
 				}
 				else
 				{
-					JsSound.PlaySound(dataCommon.strSoundFile2, 0, 1);
+					JsSound.PlaySound(dataCommon.strSoundFile2, 0, JsSound.SND_ASYNC);
 					DisplayMessage("予期せぬエラーが発生しました。打刻は記録されません。");
 				}
 			}
