@@ -66,39 +66,39 @@ namespace SysaTec
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             base.SuspendLayout();
-            this.btnCancel.Location = new Point(0x138, 240);
+            this.btnCancel.Location = new Point(312, 240);
             this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new Size(0x4b, 0x17);
+            this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.TabIndex = 10;
             this.btnCancel.Text = "中止";
             this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
-            this.btnUpdate.Location = new Point(0xe8, 240);
+            this.btnUpdate.Location = new Point(232, 240);
             this.btnUpdate.Name = "btnUpdate";
-            this.btnUpdate.Size = new Size(0x4b, 0x17);
+            this.btnUpdate.Size = new Size(75, 23);
             this.btnUpdate.TabIndex = 9;
             this.btnUpdate.Text = "登録";
             this.btnUpdate.Click += new EventHandler(this.btnUpdate_Click);
             this.groupBox1.Controls.Add(this.chkUseGaishutsu);
             this.groupBox1.Controls.Add(this.chkAllowDoubleAction);
             this.groupBox1.Controls.Add(this.chkAllowUnregisteredFelica);
-            this.groupBox1.Location = new Point(13, 0x10);
+            this.groupBox1.Location = new Point(13, 16);
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new Size(0x176, 0x59);
+            this.groupBox1.Size = new Size(374, 89);
             this.groupBox1.TabIndex = 13;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "打刻";
             this.chkAllowDoubleAction.AutoSize = true;
-            this.chkAllowDoubleAction.Location = new Point(0x12, 40);
+            this.chkAllowDoubleAction.Location = new Point(18, 40);
             this.chkAllowDoubleAction.Name = "chkAllowDoubleAction";
-            this.chkAllowDoubleAction.Size = new Size(0xcb, 0x10);
+            this.chkAllowDoubleAction.Size = new Size(203, 16);
             this.chkAllowDoubleAction.TabIndex = 13;
             this.chkAllowDoubleAction.Text = "同一日付範囲での再入力を認めない";
             this.chkAllowDoubleAction.UseVisualStyleBackColor = true;
             this.chkAllowDoubleAction.CheckedChanged += new EventHandler(this.chkAllowDoubleAction_CheckedChanged);
             this.chkAllowUnregisteredFelica.AutoSize = true;
-            this.chkAllowUnregisteredFelica.Location = new Point(0x12, 0x12);
+            this.chkAllowUnregisteredFelica.Location = new Point(18, 18);
             this.chkAllowUnregisteredFelica.Name = "chkAllowUnregisteredFelica";
-            this.chkAllowUnregisteredFelica.Size = new Size(0xea, 0x10);
+            this.chkAllowUnregisteredFelica.Size = new Size(234, 16);
             this.chkAllowUnregisteredFelica.TabIndex = 12;
             this.chkAllowUnregisteredFelica.Text = "登録されていないFeliCaでの打刻を認めない";
             this.chkAllowUnregisteredFelica.UseVisualStyleBackColor = true;
@@ -107,47 +107,47 @@ namespace SysaTec
             this.groupBox2.Controls.Add(this.label2);
             this.groupBox2.Controls.Add(this.cmbCloseMonth);
             this.groupBox2.Controls.Add(this.label6);
-            this.groupBox2.Location = new Point(13, 0x79);
+            this.groupBox2.Location = new Point(13, 121);
             this.groupBox2.Name = "groupBox2";
-            this.groupBox2.Size = new Size(0x176, 0x36);
+            this.groupBox2.Size = new Size(374, 54);
             this.groupBox2.TabIndex = 14;
             this.groupBox2.TabStop = false;
             this.groupBox2.Text = "出力";
             this.cmbCloseDay.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cmbCloseDay.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
-            this.cmbCloseDay.Location = new Point(0xba, 0x12);
+            this.cmbCloseDay.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
+            this.cmbCloseDay.Location = new Point(186, 18);
             this.cmbCloseDay.Name = "cmbCloseDay";
-            this.cmbCloseDay.Size = new Size(0x30, 0x15);
+            this.cmbCloseDay.Size = new Size(48, 21);
             this.cmbCloseDay.TabIndex = 6;
             this.cmbCloseDay.SelectedIndexChanged += new EventHandler(this.cmbCloseDay_SelectedIndexChanged);
-            this.label2.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
-            this.label2.Location = new Point(0xea, 0x12);
+            this.label2.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
+            this.label2.Location = new Point(234, 18);
             this.label2.Name = "label2";
-            this.label2.Size = new Size(0x18, 20);
+            this.label2.Size = new Size(24, 20);
             this.label2.TabIndex = 7;
             this.label2.Text = "日";
             this.label2.TextAlign = ContentAlignment.MiddleLeft;
             this.cmbCloseMonth.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cmbCloseMonth.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
-            this.cmbCloseMonth.Location = new Point(0x7a, 0x12);
+            this.cmbCloseMonth.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
+            this.cmbCloseMonth.Location = new Point(122, 18);
             this.cmbCloseMonth.Name = "cmbCloseMonth";
-            this.cmbCloseMonth.Size = new Size(0x40, 0x15);
+            this.cmbCloseMonth.Size = new Size(64, 21);
             this.cmbCloseMonth.TabIndex = 5;
             this.cmbCloseMonth.SelectedIndexChanged += new EventHandler(this.cmbCloseMonth_SelectedIndexChanged);
             this.label6.BackColor = Color.Teal;
             this.label6.BorderStyle = BorderStyle.Fixed3D;
-            this.label6.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
+            this.label6.Font = new Font("MS UI Gothic", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
             this.label6.ForeColor = Color.White;
-            this.label6.Location = new Point(0x12, 0x12);
+            this.label6.Location = new Point(18, 18);
             this.label6.Name = "label6";
             this.label6.Size = new Size(100, 20);
             this.label6.TabIndex = 4;
             this.label6.Text = "締\u3000\u3000日";
             this.label6.TextAlign = ContentAlignment.MiddleCenter;
             this.chkUseGaishutsu.AutoSize = true;
-            this.chkUseGaishutsu.Location = new Point(0x12, 0x3e);
+            this.chkUseGaishutsu.Location = new Point(18, 62);
             this.chkUseGaishutsu.Name = "chkUseGaishutsu";
-            this.chkUseGaishutsu.Size = new Size(140, 0x10);
+            this.chkUseGaishutsu.Size = new Size(140, 16);
             this.chkUseGaishutsu.TabIndex = 14;
             this.chkUseGaishutsu.Text = "外出・再入を使用しない";
             this.chkUseGaishutsu.UseVisualStyleBackColor = true;
@@ -157,7 +157,7 @@ namespace SysaTec
             base.Controls.Add(this.btnCancel);
             base.Controls.Add(this.btnUpdate);
             base.Name = "AppMasterCtrl";
-            base.Size = new Size(400, 0x10f);
+            base.Size = new Size(400, 271);
             base.Load += new EventHandler(this.AppMasterCtrl_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
@@ -265,11 +265,11 @@ namespace SysaTec
                     return;
 
                 case "25":
-                    this.dataAppMaster.SetInteger("締日", 0x19);
+                    this.dataAppMaster.SetInteger("締日", 25);
                     return;
 
                 case "末":
-                    this.dataAppMaster.SetInteger("締日", 0x63);
+                    this.dataAppMaster.SetInteger("締日", 99);
                     return;
             }
         }
@@ -313,7 +313,7 @@ namespace SysaTec
                 this.cmbCloseMonth.Text = "当月";
             }
             int num2 = this.dataAppMaster.GetInteger("締日");
-            if (num2 == 0x63)
+            if (num2 == 99)
             {
                 this.cmbCloseDay.Text = "末";
             }
