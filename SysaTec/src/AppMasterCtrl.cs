@@ -14,14 +14,14 @@ namespace SysaTec
         private SysaTecData dataCommon;
         private DBData dataAppMaster;
         private GroupBox groupBox1;
-        private CheckBox chkAllowDoubleAction;
-        private CheckBox chkAllowUnregisteredFelica;
+        private CheckBox chkDoubleActionNotAllowed;
+        private CheckBox chkUnregisteredFelicaNotAllowed;
         private GroupBox groupBox2;
         private ComboBox cmbCloseDay;
         private Label label2;
         private ComboBox cmbCloseMonth;
         private Label label6;
-        private CheckBox chkUseGaishutsu;
+        private CheckBox chkGaishutsuNotUsed;
         private MasterMaintenanceForm frmParent;
 
         public AppMasterCtrl(MasterMaintenanceForm parentForm)
@@ -55,14 +55,14 @@ namespace SysaTec
             this.btnCancel = new Button();
             this.btnUpdate = new Button();
             this.groupBox1 = new GroupBox();
-            this.chkAllowDoubleAction = new CheckBox();
-            this.chkAllowUnregisteredFelica = new CheckBox();
+            this.chkDoubleActionNotAllowed = new CheckBox();
+            this.chkUnregisteredFelicaNotAllowed = new CheckBox();
             this.groupBox2 = new GroupBox();
             this.cmbCloseDay = new ComboBox();
             this.label2 = new Label();
             this.cmbCloseMonth = new ComboBox();
             this.label6 = new Label();
-            this.chkUseGaishutsu = new CheckBox();
+            this.chkGaishutsuNotUsed = new CheckBox();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             base.SuspendLayout();
@@ -78,31 +78,31 @@ namespace SysaTec
             this.btnUpdate.TabIndex = 9;
             this.btnUpdate.Text = "登録";
             this.btnUpdate.Click += new EventHandler(this.btnUpdate_Click);
-            this.groupBox1.Controls.Add(this.chkUseGaishutsu);
-            this.groupBox1.Controls.Add(this.chkAllowDoubleAction);
-            this.groupBox1.Controls.Add(this.chkAllowUnregisteredFelica);
+            this.groupBox1.Controls.Add(this.chkGaishutsuNotUsed);
+            this.groupBox1.Controls.Add(this.chkDoubleActionNotAllowed);
+            this.groupBox1.Controls.Add(this.chkUnregisteredFelicaNotAllowed);
             this.groupBox1.Location = new Point(13, 16);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new Size(374, 89);
             this.groupBox1.TabIndex = 13;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "打刻";
-            this.chkAllowDoubleAction.AutoSize = true;
-            this.chkAllowDoubleAction.Location = new Point(18, 40);
-            this.chkAllowDoubleAction.Name = "chkAllowDoubleAction";
-            this.chkAllowDoubleAction.Size = new Size(203, 16);
-            this.chkAllowDoubleAction.TabIndex = 13;
-            this.chkAllowDoubleAction.Text = "同一日付範囲での再入力を認めない";
-            this.chkAllowDoubleAction.UseVisualStyleBackColor = true;
-            this.chkAllowDoubleAction.CheckedChanged += new EventHandler(this.chkAllowDoubleAction_CheckedChanged);
-            this.chkAllowUnregisteredFelica.AutoSize = true;
-            this.chkAllowUnregisteredFelica.Location = new Point(18, 18);
-            this.chkAllowUnregisteredFelica.Name = "chkAllowUnregisteredFelica";
-            this.chkAllowUnregisteredFelica.Size = new Size(234, 16);
-            this.chkAllowUnregisteredFelica.TabIndex = 12;
-            this.chkAllowUnregisteredFelica.Text = "登録されていないFeliCaでの打刻を認めない";
-            this.chkAllowUnregisteredFelica.UseVisualStyleBackColor = true;
-            this.chkAllowUnregisteredFelica.CheckedChanged += new EventHandler(this.chkAllowUnregisteredFelica_CheckedChanged);
+            this.chkDoubleActionNotAllowed.AutoSize = true;
+            this.chkDoubleActionNotAllowed.Location = new Point(18, 40);
+            this.chkDoubleActionNotAllowed.Name = "chkDoubleActionNotAllowed";
+            this.chkDoubleActionNotAllowed.Size = new Size(203, 16);
+            this.chkDoubleActionNotAllowed.TabIndex = 13;
+            this.chkDoubleActionNotAllowed.Text = "同一日付範囲での再入力を認めない";
+            this.chkDoubleActionNotAllowed.UseVisualStyleBackColor = true;
+            this.chkDoubleActionNotAllowed.CheckedChanged += new EventHandler(this.chkDoubleActionNotAllowed_CheckedChanged);
+            this.chkUnregisteredFelicaNotAllowed.AutoSize = true;
+            this.chkUnregisteredFelicaNotAllowed.Location = new Point(18, 18);
+            this.chkUnregisteredFelicaNotAllowed.Name = "chkUnregisteredFelicaNotAllowed";
+            this.chkUnregisteredFelicaNotAllowed.Size = new Size(234, 16);
+            this.chkUnregisteredFelicaNotAllowed.TabIndex = 12;
+            this.chkUnregisteredFelicaNotAllowed.Text = "登録されていないFeliCaでの打刻を認めない";
+            this.chkUnregisteredFelicaNotAllowed.UseVisualStyleBackColor = true;
+            this.chkUnregisteredFelicaNotAllowed.CheckedChanged += new EventHandler(this.chkUnregisteredFelicaNotAllowed_CheckedChanged);
             this.groupBox2.Controls.Add(this.cmbCloseDay);
             this.groupBox2.Controls.Add(this.label2);
             this.groupBox2.Controls.Add(this.cmbCloseMonth);
@@ -144,14 +144,14 @@ namespace SysaTec
             this.label6.TabIndex = 4;
             this.label6.Text = "締\u3000\u3000日";
             this.label6.TextAlign = ContentAlignment.MiddleCenter;
-            this.chkUseGaishutsu.AutoSize = true;
-            this.chkUseGaishutsu.Location = new Point(18, 62);
-            this.chkUseGaishutsu.Name = "chkUseGaishutsu";
-            this.chkUseGaishutsu.Size = new Size(140, 16);
-            this.chkUseGaishutsu.TabIndex = 14;
-            this.chkUseGaishutsu.Text = "外出・再入を使用しない";
-            this.chkUseGaishutsu.UseVisualStyleBackColor = true;
-            this.chkUseGaishutsu.CheckedChanged += new EventHandler(this.chkUseGaishutsu_CheckedChanged);
+            this.chkGaishutsuNotUsed.AutoSize = true;
+            this.chkGaishutsuNotUsed.Location = new Point(18, 62);
+            this.chkGaishutsuNotUsed.Name = "chkGaishutsuNotUsed";
+            this.chkGaishutsuNotUsed.Size = new Size(140, 16);
+            this.chkGaishutsuNotUsed.TabIndex = 14;
+            this.chkGaishutsuNotUsed.Text = "外出・再入を使用しない";
+            this.chkGaishutsuNotUsed.UseVisualStyleBackColor = true;
+            this.chkGaishutsuNotUsed.CheckedChanged += new EventHandler(this.chkGaishutsuNotUsed_CheckedChanged);
             base.Controls.Add(this.groupBox2);
             base.Controls.Add(this.groupBox1);
             base.Controls.Add(this.btnCancel);
@@ -180,7 +180,7 @@ namespace SysaTec
                     return;
                 }
                 this.SetData();
-                DBManager c = new DBManager(this.dataCommon.ConnectionString);
+                DBManager dbm = new DBManager(this.dataCommon.ConnectionString);
                 DBUpdateQuery query = new DBUpdateQuery("T設定マスタ");
                 query.AddParam("締月");
                 query.AddParam("締日");
@@ -189,7 +189,7 @@ namespace SysaTec
                 query.AddParam("外出再入使用不可");
                 query.AddFrom("T設定マスタ");
                 query.AddWhere("区分");
-                c.UpdateDataSet(this.dataCommon.dsTimeRecorder, query);
+                dbm.UpdateDataSet(this.dataCommon.dsTimeRecorder, query);
                 this.dataCommon.TimeRecorderForm.SetShiftButtons();
                 this.dataCommon.TimeRecorderForm.SetButtons();
                 this.cmbCloseMonth.Focus();
@@ -211,7 +211,7 @@ namespace SysaTec
         }
         private void SetData()
         {
-            if (this.chkAllowUnregisteredFelica.Checked)
+            if (this.chkUnregisteredFelicaNotAllowed.Checked)
             {
                 this.dataAppMaster.SetInteger("未登録使用不可", 1);
             }
@@ -219,7 +219,7 @@ namespace SysaTec
             {
                 this.dataAppMaster.SetInteger("未登録使用不可", 0);
             }
-            if (this.chkAllowDoubleAction.Checked)
+            if (this.chkDoubleActionNotAllowed.Checked)
             {
                 this.dataAppMaster.SetInteger("二重入力不可", 1);
             }
@@ -228,7 +228,7 @@ namespace SysaTec
                 this.dataAppMaster.SetInteger("二重入力不可", 0);
             }
 
-            if (this.chkUseGaishutsu.Checked)
+            if (this.chkGaishutsuNotUsed.Checked)
             {
                 this.dataAppMaster.SetInteger("外出再入使用不可", 1);
             }
@@ -277,33 +277,33 @@ namespace SysaTec
         {
             if (this.dataAppMaster.GetInteger("未登録使用不可") == 1)
             {
-                this.chkAllowUnregisteredFelica.Checked = true;
+                this.chkUnregisteredFelicaNotAllowed.Checked = true;
             }
             else
             {
-                this.chkAllowUnregisteredFelica.Checked = false;
+                this.chkUnregisteredFelicaNotAllowed.Checked = false;
             }
             if (this.dataAppMaster.GetInteger("二重入力不可") == 1)
             {
-                this.chkAllowDoubleAction.Checked = true;
+                this.chkDoubleActionNotAllowed.Checked = true;
             }
             else
             {
-                this.chkAllowDoubleAction.Checked = false;
+                this.chkDoubleActionNotAllowed.Checked = false;
             }
             if (this.dataAppMaster.GetInteger("外出再入使用不可") == 1)
             {
-                this.chkUseGaishutsu.Checked = true;
+                this.chkGaishutsuNotUsed.Checked = true;
             }
             else
             {
-                this.chkUseGaishutsu.Checked = false;
+                this.chkGaishutsuNotUsed.Checked = false;
             }
 
-            int num = this.dataAppMaster.GetInteger("締月");
-            if (num != 0)
+            int intCloseMonth = this.dataAppMaster.GetInteger("締月");
+            if (intCloseMonth != 0)
             {
-                if (num == 1)
+                if (intCloseMonth == 1)
                 {
                     this.cmbCloseMonth.Text = "翌月";
                 }
@@ -312,14 +312,14 @@ namespace SysaTec
             {
                 this.cmbCloseMonth.Text = "当月";
             }
-            int num2 = this.dataAppMaster.GetInteger("締日");
-            if (num2 == 99)
+            int intCloseDay = this.dataAppMaster.GetInteger("締日");
+            if (intCloseDay == 99)
             {
                 this.cmbCloseDay.Text = "末";
             }
             else
             {
-                this.cmbCloseDay.Text = Convert.ToString(num2);
+                this.cmbCloseDay.Text = Convert.ToString(intCloseDay);
             }
         }
         private void cmbCloseMonth_SelectedIndexChanged(object sender, EventArgs e)
@@ -332,26 +332,26 @@ namespace SysaTec
             this.frmParent.AppMasterChanged = true;
         }
 
-        private void chkUseGaishutsu_CheckedChanged(object sender, EventArgs e)
+        private void chkGaishutsuNotUsed_CheckedChanged(object sender, EventArgs e)
         {
             this.frmParent.AppMasterChanged = true;
         }
 
-        private void chkAllowUnregisteredFelica_CheckedChanged(object sender, EventArgs e)
+        private void chkUnregisteredFelicaNotAllowed_CheckedChanged(object sender, EventArgs e)
         {
             this.frmParent.AppMasterChanged = true;
-            if (this.chkAllowDoubleAction.Checked)
+            if (this.chkDoubleActionNotAllowed.Checked)
             {
-                this.chkAllowUnregisteredFelica.Checked = true;
+                this.chkUnregisteredFelicaNotAllowed.Checked = true;
             }
         }
 
-        private void chkAllowDoubleAction_CheckedChanged(object sender, EventArgs e)
+        private void chkDoubleActionNotAllowed_CheckedChanged(object sender, EventArgs e)
         {
             this.frmParent.AppMasterChanged = true;
-            if (this.chkAllowDoubleAction.Checked)
+            if (this.chkDoubleActionNotAllowed.Checked)
             {
-                this.chkAllowUnregisteredFelica.Checked = true;
+                this.chkUnregisteredFelicaNotAllowed.Checked = true;
             }
         }
     }

@@ -133,12 +133,12 @@ namespace SysaTec
                     return;
                 }
                 this.dataAppMaster.SetString("パスワード", this.txtNewPassword.Text);
-                DBManager c = new DBManager(this.dataCommon.ConnectionString);
+                DBManager dbm = new DBManager(this.dataCommon.ConnectionString);
                 DBUpdateQuery query = new DBUpdateQuery("T設定マスタ");
                 query.AddParam("パスワード");
                 query.AddFrom("T設定マスタ");
                 query.AddWhere("区分");
-                c.UpdateDataSet(this.dataCommon.dsTimeRecorder, query);
+                dbm.UpdateDataSet(this.dataCommon.dsTimeRecorder, query);
                 this.ClearData();
             }
         }

@@ -269,8 +269,8 @@ namespace SysaTec.Tests
 				Ui.Field<ComboBox>(ctrl, "cmbCloseMonth").SelectedIndex = 1;
 				Assert.True(master.AppMasterChanged);
 				Ui.Field<ComboBox>(ctrl, "cmbCloseDay").SelectedIndex = 4;
-				Ui.Field<CheckBox>(ctrl, "chkAllowDoubleAction").Checked = true;
-				Ui.Field<CheckBox>(ctrl, "chkUseGaishutsu").Checked = true;
+				Ui.Field<CheckBox>(ctrl, "chkDoubleActionNotAllowed").Checked = true;
+				Ui.Field<CheckBox>(ctrl, "chkGaishutsuNotUsed").Checked = true;
 				Save(ctrl);
 				Assert.False(master.AppMasterChanged);
 				Assert.Equal("1,25,1,1,1", string.Join(",", TestDb.Query(db,
