@@ -32,14 +32,14 @@ namespace SysaTec
             try
             {
                 //出力用文字列
-                int exOutputBufSize;
-                int iOutputBufSizeMin;
+                int iRemainBytes;
+                int iOutputBytes;
                 int iRetValue;
                 // 初期化
-                exOutputBufSize = 258;
-                iOutputBufSizeMin = 0;
+                iRemainBytes = 258;
+                iOutputBytes = 0;
                 // 出力領域の確保
-                byte[] bufOutput = new byte[exOutputBufSize];
+                byte[] bufOutput = new byte[iRemainBytes];
 
                 // 出力値の作成
                 // 日付
@@ -81,131 +81,131 @@ namespace SysaTec
                 // 1行目だけ、社員情報を出力する
                 if (blnFirstRec == true) {
                 // 先頭記号＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, "*,", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, "*,", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // グループコード＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strGroupCode, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strGroupCode, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // グループ名＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strGroupName, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strGroupName, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 社員コード＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strEmployeeCode, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strEmployeeCode, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 社員名＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strName, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strName, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
                 }else
                 {
                 // 先頭部分空白
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",,,,,", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",,,,,", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
                 }
                 // 日付＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strDate, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strDate, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // シフト＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strShift, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strShift, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出勤時刻＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strRecordingActionTime1, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strRecordingActionTime1, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 外出時刻＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strRecordingActionTime3, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strRecordingActionTime3, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 再入時刻＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strRecordingActionTime4, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strRecordingActionTime4, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 退出時刻＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strRecordingActionTime2, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strRecordingActionTime2, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 備考＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strNotes.ToString().Trim(), exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strNotes.ToString().Trim(), iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 改行
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, "\r\n", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
-                if (iOutputBufSizeMin >= bufOutput.Length)
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, "\r\n", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
+                if (iOutputBytes >= bufOutput.Length)
                 {
                     base.WriteBuffer(bufOutput, bufOutput.Length - 2, "\r\n", 2);
                 }
                 // テキストファイルの出力
-                this.bwBinaryWriter.Write(bufOutput, 0, iOutputBufSizeMin);
+                this.bwBinaryWriter.Write(bufOutput, 0, iOutputBytes);
             }
             // エラー処理の終了
             catch (System.Exception)

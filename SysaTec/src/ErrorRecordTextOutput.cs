@@ -27,17 +27,17 @@ namespace SysaTec
         // エラー記録の出力
         public bool Write(OutputErrorRecord data)
         {
-            int exOutputBufSize;
-            int iOutputBufSizeMin;
+            int iRemainBytes;
+            int iOutputBytes;
             int iRetValue;
             try
             {
                 //出力用文字列
                 // 初期化
-                exOutputBufSize = 258;
-                iOutputBufSizeMin = 0;
+                iRemainBytes = 258;
+                iOutputBytes = 0;
                 // 出力領域の確保
-                byte[] bufOutput = new byte[exOutputBufSize];
+                byte[] bufOutput = new byte[iRemainBytes];
 
                 // 出力値の作成
                 // 日次時刻
@@ -66,51 +66,51 @@ namespace SysaTec
                 }
 
                 // FelicaID＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strFelicaID, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strFelicaID, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 登録日時＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strTime, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strTime, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 行動コード＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, strActionCode, exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, strActionCode, iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, ",", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, ",", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 備考＋出力セパレータ
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, data.strNotes.ToString().Trim(), exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, data.strNotes.ToString().Trim(), iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
 
                 // 改行
-                iRetValue = base.WriteBuffer(bufOutput, iOutputBufSizeMin, "\r\n", exOutputBufSize);
-                iOutputBufSizeMin += iRetValue;
-                exOutputBufSize -= iRetValue;
-                if (iOutputBufSizeMin >= bufOutput.Length)
+                iRetValue = base.WriteBuffer(bufOutput, iOutputBytes, "\r\n", iRemainBytes);
+                iOutputBytes += iRetValue;
+                iRemainBytes -= iRetValue;
+                if (iOutputBytes >= bufOutput.Length)
                 {
                     base.WriteBuffer(bufOutput, bufOutput.Length - 2, "\r\n", 2);
                 }
 
                 // テキストファイルの出力
-                this.bwBinaryWriter.Write(bufOutput, 0, iOutputBufSizeMin);
+                this.bwBinaryWriter.Write(bufOutput, 0, iOutputBytes);
             }
             // エラー処理の終了
             catch (System.Exception)
