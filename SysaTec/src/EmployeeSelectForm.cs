@@ -556,7 +556,7 @@ namespace SysaTec
             for (Int32 i = 0; i < intEmployeeButtonNum; i++)
             {
                 btnEmployee[i] = (Button)FindControlByFieldName(this, strEmployeeButtonName + (i + 1).ToString());
-                btnEmployee[i].Click += new System.EventHandler(this.btnEmployeeTypes_Click);
+                btnEmployee[i].Click += new System.EventHandler(this.btnEmployees_Click);
             }
 
             GetData();
@@ -608,7 +608,7 @@ namespace SysaTec
             {
                 if (i < intCount)
                 {
-                    btnGroup[i].Text = (String)dataGroupView[intGroupPage * intGroupButtonNum + i][(System.String)("グループ名称")];
+                    btnGroup[i].Text = (String)dataGroupView[intGroupPage * intGroupButtonNum + i]["グループ名称"];
                     btnGroup[i].Visible = true;
                 }
                 else
@@ -644,7 +644,7 @@ namespace SysaTec
             {
                 if (i < intCount)
                 {
-                    btnEmployee[i].Text = (String)dataEmployeeView[intEmployeePage * intEmployeeButtonNum + i][(System.String)("氏名")];
+                    btnEmployee[i].Text = (String)dataEmployeeView[intEmployeePage * intEmployeeButtonNum + i]["氏名"];
                     btnEmployee[i].Visible = true;
                 }
                 else
@@ -692,7 +692,7 @@ namespace SysaTec
                 return;
             }
 
-            String strGroupCode = (String)dataGroupView[intGroupPage * intGroupButtonNum + intPos][(System.String)("グループコード")];
+            String strGroupCode = (String)dataGroupView[intGroupPage * intGroupButtonNum + intPos]["グループコード"];
 
             dataEmployeeView = ds.Tables["社員マスタ"].DefaultView;
             dataEmployeeView.RowFilter = "グループコード = '" + strGroupCode.Replace("'", "''") + "'";
@@ -701,7 +701,7 @@ namespace SysaTec
             SetEmployeeButton();
         }
 
-        private void btnEmployeeTypes_Click(System.Object sender, System.EventArgs e)
+        private void btnEmployees_Click(System.Object sender, System.EventArgs e)
         {
             if (dataEmployeeView == null || dataEmployeeView.Count == 0)
             {
@@ -723,7 +723,7 @@ namespace SysaTec
                 return;
             }
 
-            EmployeeCode = (String)dataEmployeeView[intEmployeePage * intEmployeeButtonNum + intPos][(System.String)("社員番号")];
+            EmployeeCode = (String)dataEmployeeView[intEmployeePage * intEmployeeButtonNum + intPos]["社員番号"];
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
