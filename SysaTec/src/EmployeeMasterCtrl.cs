@@ -721,8 +721,8 @@ namespace SysaTec {
             txtName.Text = dataEmployee.GetString( "氏名" );
             txtNameKana.Text = dataEmployee.GetString( "フリガナ" );
             txtFelicaID.Text = dataEmployee.GetString( "FelicaID" );
-            string s = dataCommon.GetGroupName( dataEmployee.GetString( "グループコード" ) );
-            cmbGroup.Text = GetGroupComboItemString( dataEmployee.GetString( "グループコード" ), s );
+            string strGroupName = dataCommon.GetGroupName( dataEmployee.GetString( "グループコード" ) );
+            cmbGroup.Text = GetGroupComboItemString( dataEmployee.GetString( "グループコード" ), strGroupName );
             switch( dataEmployee.GetString( "在職区分" ) ) {
                 case "1":
                     cmbHoldType.Text = "在職";

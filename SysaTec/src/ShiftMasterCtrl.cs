@@ -947,7 +947,7 @@ namespace SysaTec
       		
       		for ( int i=0; i<shiftNum; i++ )
       		{
-	      		bool fAdd = false;
+	      		bool fFound = false;
 	      		
       			// 更新対象レコード検索
       			foreach ( DataRow tmpDr in dataCommon.dsTimeRecorder.Tables["Tシフトマスタ"].Rows )
@@ -957,13 +957,13 @@ namespace SysaTec
       				if ( dbData.GetString("シフトコード").Equals((i+1).ToString()))
       				{
       					dr = tmpDr;
-      					fAdd = true;
+      					fFound = true;
       					break;
       				}
       			}
       			
       			// 登録対象レコードがない場合は、作成
-      			if ( !fAdd )
+      			if ( !fFound )
       			{
       				dr = dataCommon.dsTimeRecorder.Tables["Tシフトマスタ"].NewRow();
       				dataCommon.dsTimeRecorder.Tables["Tシフトマスタ"].Rows.Add(dr);

@@ -15,9 +15,7 @@ namespace SysaTec
 
         public System.Data.DataSet     dsTimeRecorder;
 
-#pragma warning disable 0649
         public RecordingActionButtonProperties[] propRecordingActionButton;
-#pragma warning restore 0649
 
         public ShiftButtonProperties[] propShiftButton;
 
@@ -305,7 +303,7 @@ namespace SysaTec
             return true;
         }
 
-        public string GetGroupName(string GroupCode)
+        public string GetGroupName(string groupCode)
         {
             foreach (System.Data.DataRow drGroup in
                 this.dsTimeRecorder.Tables[
@@ -315,7 +313,7 @@ namespace SysaTec
                     new DBData(drGroup);
 
                 if (dbrGroup.GetString("グループコード")
-                    == GroupCode)
+                    == groupCode)
                 {
                     return dbrGroup.GetString(
                         "グループ名称");
