@@ -747,12 +747,8 @@ namespace Elrorex
 
 					if (this.CheckUpdateDataSet(ds.Tables[strTableName]))
 					{
-						bool msg = true;
-						if (msg)
-						{
-							this.UpdateDataSet(oda, ds.Tables[strTableName]);
-							ret = true;
-						}
+						this.UpdateDataSet(oda, ds.Tables[strTableName]);
+						ret = true;
 					}
 
 					return ret;
@@ -1111,12 +1107,9 @@ namespace Elrorex
 				/// </summary>
 				/// <param name="col"></param>
 				/// <returns></returns>
-				private OleDbType ConvertOldDbType(DataColumn col)
+				private OleDbType ConvertOleDbType(DataColumn col)
 				{
-					OleDbType retType = OleDbType.VarChar;
-					System.Type type = col.DataType;
-							
-					return retType;
+					return OleDbType.VarChar;
 				}
 			}
 		}
@@ -2099,7 +2092,7 @@ namespace Elrorex
 				/// <returns></returns>
 				public DBQuery[] GetQuerys()
 				{
-					return (DBQuery[])aryQuery.ToArray(System.Type.GetType("Elrorex.Common.DB.DBQuery"));
+					return (DBQuery[])aryQuery.ToArray(typeof(DBQuery));
 				}
 
 				/// <summary>
