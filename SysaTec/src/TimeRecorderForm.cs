@@ -1083,7 +1083,7 @@ namespace SysaTec
 			Access.StopPolling();
 		}
 
-		// 二重打刻を許可するかチェック
+		// 二重打刻を許可するかチェック（データベースを読めないときの例外は、二重打刻とせず呼び出し元で予期せぬエラーとして扱う）
 		private bool CheckDoubleActionEnable(string strEmployeeCode, string strRecordingActionCode, string strShiftCode, DateTime dtTime)
 		{
 			DataRow				dataRowShift = null;
@@ -1095,67 +1095,59 @@ namespace SysaTec
 			DateTime			dtRecorded;
 			DateTime			dtRecordedWorkDate;
 
-			try
+			data = new DBData(dataCommon.dsTimeRecorder.Tables["T設定マスタ"].Rows[0]);
+			if (data.GetInteger("二重入力不可") == 0)
 			{
-				data = new DBData(dataCommon.dsTimeRecorder.Tables["T設定マスタ"].Rows[0]);
-				if (data.GetInteger("二重入力不可") == 0)
+				// 二重入力不可設定が「なし」なら、
+				// 二重打刻を許可する
+				return true;
+			}
+
+			// データセットテーブル「シフトマスタ」から
+			// 指定シフトを再取得する
+			dataRowShift = null;
+			foreach (DataRow row in dataCommon.dsTimeRecorder.Tables["Tシフトマスタ"].Rows)
+			{
+				data = new DBData(row);
+				if (data.GetString("シフトコード").Equals(strShiftCode))
 				{
-					// 二重入力不可設定が「なし」なら、
-					// 二重打刻を許可する
-					return true;
-				}
-
-				// データセットテーブル「シフトマスタ」から
-				// 指定シフトを再取得する
-				dataRowShift = null;
-				foreach (DataRow row in dataCommon.dsTimeRecorder.Tables["Tシフトマスタ"].Rows)
-				{
-					data = new DBData(row);
-					if (data.GetString("シフトコード").Equals(strShiftCode))
-					{
-						dataRowShift = row;
-						break;
-					}
-				}
-
-				if (dataRowShift == null)
-				{
-					// 指定シフトが見つからなかった場合は
-					// 二重打刻を認めない
-					return false;
-				}
-
-				// 当日開始日・当日開始時刻から打刻の勤務日を求める
-				intBeginDay = data.GetInteger("当日開始日");
-				DateTime	dtBeginTime = data.GetDateTime("当日開始時刻");
-				dtWorkDate = dtTime.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
-
-				// データベースにアクセスしてテーブルを再取得
-				db = new DBManager(dataCommon.ConnectionString);
-				dataCommon.dsTimeRecorder.Tables["T出退勤時刻"].Rows.Clear();
-				query = new DBSelectQuery("T出退勤時刻");
-				query.AddFrom("T出退勤時刻");
-				query.AddWhereStr("社員番号 = **", strEmployeeCode);
-				query.AddWhereStr("打刻種別コード = **", strRecordingActionCode);
-				query.AddWhereDate("時刻 >= **", dtTime.AddDays(-1).ToString("yyyy/MM/dd"));
-				db.GetDataSet(dataCommon.dsTimeRecorder, query);
-
-				foreach (DataRow row in dataCommon.dsTimeRecorder.Tables["T出退勤時刻"].Rows)
-				{
-					data = new DBData(row);
-					dtRecorded = data.GetDateTime("時刻");
-					dtRecordedWorkDate = dtRecorded.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
-					if (dtRecordedWorkDate.ToString("yyyyMMdd").Equals(dtWorkDate.ToString("yyyyMMdd")))
-					{
-						// 二重打刻
-						return false;
-					}
+					dataRowShift = row;
+					break;
 				}
 			}
-			catch (Exception)
+
+			if (dataRowShift == null)
 			{
-				// 二重打刻とせず、呼び出し元で予期せぬエラーとして扱う
-				throw;
+				// 指定シフトが見つからなかった場合は
+				// 二重打刻を認めない
+				return false;
+			}
+
+			// 当日開始日・当日開始時刻から打刻の勤務日を求める
+			intBeginDay = data.GetInteger("当日開始日");
+			DateTime	dtBeginTime = data.GetDateTime("当日開始時刻");
+			dtWorkDate = dtTime.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
+
+			// データベースにアクセスしてテーブルを再取得
+			db = new DBManager(dataCommon.ConnectionString);
+			dataCommon.dsTimeRecorder.Tables["T出退勤時刻"].Rows.Clear();
+			query = new DBSelectQuery("T出退勤時刻");
+			query.AddFrom("T出退勤時刻");
+			query.AddWhereStr("社員番号 = **", strEmployeeCode);
+			query.AddWhereStr("打刻種別コード = **", strRecordingActionCode);
+			query.AddWhereDate("時刻 >= **", dtTime.AddDays(-1).ToString("yyyy/MM/dd"));
+			db.GetDataSet(dataCommon.dsTimeRecorder, query);
+
+			foreach (DataRow row in dataCommon.dsTimeRecorder.Tables["T出退勤時刻"].Rows)
+			{
+				data = new DBData(row);
+				dtRecorded = data.GetDateTime("時刻");
+				dtRecordedWorkDate = dtRecorded.AddDays(-intBeginDay).AddMinutes(-(dtBeginTime.Hour * 60 + dtBeginTime.Minute));
+				if (dtRecordedWorkDate.ToString("yyyyMMdd").Equals(dtWorkDate.ToString("yyyyMMdd")))
+				{
+					// 二重打刻
+					return false;
+				}
 			}
 
 			return true;
