@@ -446,10 +446,6 @@ namespace SysaTec {
                 query.AddParam( "社員番号" );
                 query.AddParam( "氏名" );
                 query.AddParam( "フリガナ" );
-                // FeliCaが消去されていればNULLで更新する
-                if( txtFelicaID.Text.Trim() == "" ) {
-                    dataEmployee.SetNull( "FelicaID" );
-                }
                 query.AddParam( "FelicaID" );
                 query.AddParam( "グループコード" );
                 query.AddParam( "在職区分" );
@@ -690,7 +686,12 @@ namespace SysaTec {
             dataEmployee.SetString( "社員番号", txtEmployeeCode.Text.Trim() );
             dataEmployee.SetString( "氏名", txtName.Text.Trim() );
             dataEmployee.SetString( "フリガナ", txtNameKana.Text.Trim() );
-            dataEmployee.SetString( "FelicaID", txtFelicaID.Text.Trim() );
+            // FeliCaが消去されていればNULLで更新する
+            if( txtFelicaID.Text.Trim() == "" ) {
+                dataEmployee.SetNull( "FelicaID" );
+            } else {
+                dataEmployee.SetString( "FelicaID", txtFelicaID.Text.Trim() );
+            }
             dataEmployee.SetString( "グループコード", cmbGroup.Text.Substring( 0, cmbGroup.Text.IndexOf( '：' ) ) );
             switch( cmbHoldType.Text ) {
                 case "在職":
