@@ -154,6 +154,8 @@ namespace Felica
 			return false;
 		}
 
+		private static IntPtr ptrPollingSystemCode = IntPtr.Zero;
+
 		public static bool StartPolling(Polling polling)
 		{
 			ushort systemCode = (ushort)(polling.SystemCode[0] + polling.SystemCode[1] * 256);
@@ -164,10 +166,14 @@ namespace Felica
 			structurePolling.TimeSlot = polling.TimeSlot;
 			if (start_polling(ref structurePolling) == true)
 			{
+				// 前のポーリングのシステムコードを解放し、今のポーリングが使うものを持っておく
+				Marshal.FreeCoTaskMem(ptrPollingSystemCode);
+				ptrPollingSystemCode = ptrSystemCode;
 				return true;
 			}
 			else
 			{
+				Marshal.FreeCoTaskMem(ptrSystemCode);
 				int errType = 0;
 				Access.GetLastErrorType(ref errType);
 			}
