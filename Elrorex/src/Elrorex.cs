@@ -227,8 +227,7 @@ namespace Elrorex
 						}
 						if (msg)
 						{
-							this.UpdateDataSet(oda, ds.Tables[tableName]);
-							ret = true;
+							ret = this.UpdateDataSet(oda, ds.Tables[tableName]);
 						}
 					}
 
@@ -273,10 +272,12 @@ namespace Elrorex
 						catch (System.Data.OleDb.OleDbException exc)
 						{
 							this.DispError(exc.Message);
+							return false;
 						}
 						catch (System.Exception exc)
 						{
 							this.DispError(exc.Message);
+							return false;
 						}
 						finally
 						{
@@ -329,6 +330,7 @@ namespace Elrorex
 						catch (System.Exception e)
 						{
 							this.DispError(e.ToString());
+							return false;
 						}
 					}
 
@@ -554,10 +556,15 @@ namespace Elrorex
 							intOutBytes = intFixedBytes;
 							if (encEncoding.WebName == "shift_jis")
 							{
-								byte lastByte = outValue[intFixedBytes - 1];
-								// Shift-JIS特有の2バイト文字の1バイト目+2バイト文字の1バイト目かのチェック
-								// 2バイト文字の1バイト目はたぶん 0x80 <= X <= 0x9F, 0xE0 <= X <= 0xEF (OK)
-								if ((lastByte >= 0x80 && lastByte <= 0x9f) || (lastByte >= 0xe0 && lastByte <= 0xef))
+								// Shift-JIS特有の2バイト文字が途中で切れるか（最後のバイトが2バイト文字の1バイト目か）を先頭から文字ごとに進めてチェック
+								// 2バイト文字の1バイト目は 0x80 <= X <= 0x9F, 0xE0 <= X <= 0xFC
+								int intCharPos = 0;
+								while (intCharPos < intOutBytes)
+								{
+									byte leadByte = outValue[intCharPos];
+									intCharPos += ((leadByte >= 0x80 && leadByte <= 0x9f) || (leadByte >= 0xe0 && leadByte <= 0xfc)) ? 2 : 1;
+								}
+								if (intCharPos > intOutBytes)
 								{
 									intOutBytes--;
 								}
@@ -627,10 +634,15 @@ namespace Elrorex
 							intOutBytes = intMaxBytes;
 							if (encEncoding.WebName == "shift_jis")
 							{
-								byte lastByte = outValue[intOutBytes - 1];
-								// Shift-JIS特有の2バイト文字の1バイト目+2バイト文字の1バイト目かのチェック
-								// 2バイト文字の1バイト目はたぶん 0x80 <= X <= 0x9F, 0xE0 <= X <= 0xEF (OK)
-								if ((lastByte >= 0x80 && lastByte <= 0x9f) || (lastByte >= 0xe0 && lastByte <= 0xef))
+								// Shift-JIS特有の2バイト文字が途中で切れるか（最後のバイトが2バイト文字の1バイト目か）を先頭から文字ごとに進めてチェック
+								// 2バイト文字の1バイト目は 0x80 <= X <= 0x9F, 0xE0 <= X <= 0xFC
+								int intCharPos = 0;
+								while (intCharPos < intOutBytes)
+								{
+									byte leadByte = outValue[intCharPos];
+									intCharPos += ((leadByte >= 0x80 && leadByte <= 0x9f) || (leadByte >= 0xe0 && leadByte <= 0xfc)) ? 2 : 1;
+								}
+								if (intCharPos > intOutBytes)
 								{
 									intOutBytes--;
 								}
@@ -1338,7 +1350,7 @@ namespace Elrorex
 						string value = str;
 						if (value == null || value == "")
 						{
-							value = null;
+							continue;
 						}
 						if (sb.Length != 0)
 						{
@@ -1372,7 +1384,7 @@ namespace Elrorex
 						string value = str;
 						if (value == null || value == "")
 						{
-							value = null;
+							continue;
 						}
 						if (sb.Length != 0)
 						{
@@ -1785,7 +1797,7 @@ namespace Elrorex
 						string value = str;
 						if (value == null || value == "")
 						{
-							value = null;
+							continue;
 						}
 						if (sb.Length != 0)
 						{
@@ -1809,7 +1821,7 @@ namespace Elrorex
 						string value = str;
 						if (value == null || value == "")
 						{
-							value = null;
+							continue;
 						}
 						if (sb.Length != 0)
 						{
@@ -1833,7 +1845,7 @@ namespace Elrorex
 						string value = str;
 						if (value == null || value == "")
 						{
-							value = null;
+							continue;
 						}
 						if (sb.Length != 0)
 						{
