@@ -413,6 +413,7 @@ namespace SysaTec {
                         txtEmployeeCode.Focus();
                     }
                 }
+                frm.Dispose();
             } else {
                 MessageBox.Show( this, "社員は登録されていません。", "確認", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
             }

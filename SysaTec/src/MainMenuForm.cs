@@ -152,6 +152,7 @@ namespace SysaTec
 		{
 			MonthlyOutputForm formMonthlyOutput = new MonthlyOutputForm();
 			formMonthlyOutput.ShowDialog(this);
+			formMonthlyOutput.Dispose();
 		}
 
 		/// <summary>

@@ -208,6 +208,7 @@ namespace SysaTec
 			{
 				txtFolder.Text = dialog.SelectedPath;
 			}
+			dialog.Dispose();
 		}
 
 		/// <summary>

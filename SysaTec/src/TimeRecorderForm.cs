@@ -452,6 +452,7 @@ namespace SysaTec
 			formPasswordInput.ShowDialog();
 			if (formPasswordInput.DialogResult == DialogResult.Cancel)
 			{
+				formPasswordInput.Dispose();
 				if (dataCommon.blnFelicaEnable)
 				{
 					// ポーリングを開始する
@@ -459,6 +460,7 @@ namespace SysaTec
 				}
 				return;
 			}
+			formPasswordInput.Dispose();
 
 			MainMenuForm formMainMenu = new MainMenuForm(this);
 			Hide();
@@ -1051,6 +1053,11 @@ namespace SysaTec
 			}
 			catch (Exception)
 			{
+				// 登録できなかった行が次の打刻で登録されないよう、出退勤記録テーブルに加えた行を取り消す
+				if (dataCommon.dsTimeRecorder.Tables["T出退勤時刻"] != null)
+				{
+					dataCommon.dsTimeRecorder.Tables["T出退勤時刻"].RejectChanges();
+				}
 				return RegisterTimeRecordStatus.Exception;
 			}
 
