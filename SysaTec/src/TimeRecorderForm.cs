@@ -504,6 +504,7 @@ namespace SysaTec
 					DisplayMessage("予期せぬエラーが発生しました。打刻は記録されません。");
 				}
 			}
+			form.Dispose();
 
 			if (dataCommon.blnFelicaEnable)
 			{
